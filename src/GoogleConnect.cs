@@ -6,7 +6,7 @@ using GoogleConnect.Calendar;
 using GoogleConnect.Helper;
 using GoogleConnect.Tasks;
 using System.Runtime.InteropServices;
-using StringUtil = Google.GData.Extensions.StringUtil;
+using StringUtil = GoogleConnect.Helper.StringUtil;
 using GoogleConnect.Contacts;
 
 namespace GoogleConnect

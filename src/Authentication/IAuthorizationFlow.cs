@@ -2,7 +2,6 @@ using System.Security.Cryptography;
 using DotNetOpenAuth.OAuth2;
 using Google.GData.Client;
 using Google.GData.Extensions;
-using Utility;
 using System.Windows.Forms;
 using System.Security.Principal;
 
