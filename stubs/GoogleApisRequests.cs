@@ -61,7 +61,8 @@ namespace Google.Apis.Requests
             var skip = string.IsNullOrEmpty(pageToken) ? 0 : int.Parse(pageToken, CultureInfo.InvariantCulture);
             var take = maxResults.HasValue ? (int)maxResults.Value : all.Count;
             nextPageToken = skip + take < all.Count ? (skip + take).ToString(CultureInfo.InvariantCulture) : null;
-            return all.Skip(skip).Take(take).ToList();
+            var page = all.Skip(skip).Take(take).ToList();
+            return page.Count > 0 ? page : null;
         }
 
         public static T Find<T>(IEnumerable<T> items, Func<T, bool> match, string what, string id)

@@ -58,16 +58,19 @@ namespace GoogleConnect.Tests
         }
 
         [Fact]
-        public void UpdateEventKeepsTheAttendeesAndAddsTheNewOne()
+        public void UpdateEventKeepsTheAttendeesAddsTheNewOneAndReplacesTheReminders()
         {
-            var id = (string)CreateEvent("<start>2026-12-14</start><end>2026-12-15</end><attendees><attendee><email>ann@example.com</email></attendee></attendees>").Element("id");
+            var id = (string)CreateEvent("<start>2026-12-14</start><end>2026-12-15</end><attendees><attendee><email>ann@example.com</email></attendee></attendees>" +
+                "<reminders><reminder><method>popup</method><minutes>15</minutes></reminder></reminders>").Element("id");
 
             var evt = _connector.Call("Calendar.UpdateEvent", "<request><calendarid>primary</calendarid><event><id>" + id + "</id>" +
-                "<summary>Moved</summary><attendees><attendee><email>bob@example.com</email></attendee></attendees></event></request>");
+                "<summary>Moved</summary><attendees><attendee><email>bob@example.com</email></attendee></attendees>" +
+                "<reminders><reminder><method>email</method><minutes>30</minutes></reminder></reminders></event></request>");
 
             Assert.Equal("Moved", (string)evt.Element("summary"));
             Assert.Equal("2026-12-14", (string)evt.Element("start"));
             Assert.Equal(new[] { "ann@example.com", "bob@example.com" }, evt.Element("attendees").Elements("attendee").Select(a => (string)a.Element("email")));
+            Assert.Equal(new[] { "email" }, evt.Element("reminders").Elements("reminder").Select(r => (string)r.Element("method")));
         }
 
         [Fact]

@@ -65,7 +65,7 @@ namespace GoogleConnect.Tests
             var id = (string)CreateTask("<title>Old</title>").Element("id");
 
             Assert.Equal("", _connector.InvokeGoogle("Tasks.DeleteTask", "<request><tasklist>@default</tasklist><task><id>" + id + "</id></task></request>"));
-            Assert.Empty(_connector.Call("Tasks.GetTasks", "<request><tasklist>@default</tasklist></request>").Elements("task"));
+            Assert.Equal("<tasks />", _connector.InvokeGoogle("Tasks.GetTasks", "<request><tasklist>@default</tasklist></request>"));
             var deleted = _connector.Call("Tasks.GetTasks", "<request><tasklist>@default</tasklist><showdeleted>true</showdeleted></request>").Element("task");
             Assert.Equal(id, (string)deleted.Element("id"));
             Assert.Equal("true", (string)deleted.Element("deleted"));

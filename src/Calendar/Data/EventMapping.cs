@@ -315,6 +315,7 @@ namespace GoogleConnect.Calendar.Data
                 {
                     evt.Reminders.Overrides = new List<EventReminder>();
                 }
+                evt.Reminders.Overrides.Clear();
 
                 foreach (var reminder in Reminders.Reminders)
                 {

@@ -204,6 +204,10 @@ namespace GoogleConnect.Contacts.Data
                 {
                     if (this.Email.Primary && String.Compare(this.Email.Address, email.Address) == 0)
                     {
+                        foreach (EMail other in contact.Emails)
+                        {
+                            other.Primary = false;
+                        }
                         email.Primary = true;
                         founded = true;
                         break;
@@ -235,6 +239,10 @@ namespace GoogleConnect.Contacts.Data
                 {
                     if (this.Phone.Primary && String.Compare(this.Phone.Number, phone.Value) == 0)
                     {
+                        foreach (PhoneNumber other in contact.Phonenumbers)
+                        {
+                            other.Primary = false;
+                        }
                         phone.Primary = true;
                         founded = true;
                         break;
@@ -270,6 +278,10 @@ namespace GoogleConnect.Contacts.Data
                         String.Compare(this.Address.City, address.City) == 0 &&
                         String.Compare(this.Address.Country, address.Country) == 0)
                     {
+                        foreach (StructuredPostalAddress other in contact.PostalAddresses)
+                        {
+                            other.Primary = false;
+                        }
                         address.Primary = true;
                         founded = true;
                         break;

@@ -27,9 +27,12 @@ namespace GoogleConnect.Tasks.Data
 
             newTasks.NextPageToken = tasks.NextPageToken;
 
-            foreach (Task entry in tasks.Items)
+            if (tasks.Items != null)
             {
-                newTasks.Tasks.Add(TaskMapping.Map(entry));
+                foreach (Task entry in tasks.Items)
+                {
+                    newTasks.Tasks.Add(TaskMapping.Map(entry));
+                }
             }
 
             return newTasks;
