@@ -103,14 +103,14 @@ namespace GoogleConnect
             else
                 _authMgr.UpdateCredentials(credentials);
 
-            var _reauth = true;
+            var reauth = true;
             if (!String.IsNullOrWhiteSpace(_authMgr.Credentials.RefreshToken))
-                _reauth = _authMgr.CheckRefreshToken(_authMgr.Credentials.RefreshToken);
+                reauth = _authMgr.CheckRefreshToken(_authMgr.Credentials.RefreshToken);
 
             foreach (var delegator in _delegators.Values)
                 delegator.Initialize(_authMgr);
 
-            if (!_reauth)
+            if (!reauth)
                 return "FAIL";
             return "OK";
         }
