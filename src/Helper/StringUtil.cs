@@ -22,8 +22,7 @@ namespace GoogleConnect.Helper
         {
             string pattern = string.Format(@"\s*(?<key>[^{0}{1}]+){0}(?<value>[^{1}]+)", keySeparator, separator);
             var regex = new Regex(pattern);
-            IDictionary<string, string> dictionary = regex.Matches(str.Trim()).Cast<Match>().ToDictionary(m => m.Groups["key"].Value.Trim(), m => m.Groups["value"].Value.Trim(), keyComparer);
-            return dictionary;
+            return regex.Matches(str.Trim()).Cast<Match>().ToDictionary(m => m.Groups["key"].Value.Trim(), m => m.Groups["value"].Value.Trim(), keyComparer);
         }
     }
 }
